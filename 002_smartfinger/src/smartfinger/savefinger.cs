@@ -27,7 +27,6 @@ namespace smartfinger
         public savefinger()
         {
             InitializeComponent();
-            gridViewFingerprint.DataSource = bindingSource;
         }
         
         private  bool GetGetCurrentScanner(out UFScanner Scanner)
@@ -144,6 +143,9 @@ namespace smartfinger
             connect();
 
             UpdateFingerDataList();
+            // Bound only once the table has its columns: Mono's grid binds its columns to them
+            // when the data source is set, not when the binding source's list changes later.
+            gridViewFingerprint.DataSource = bindingSource;
             combo();
             
         }

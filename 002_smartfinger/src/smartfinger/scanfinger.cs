@@ -101,7 +101,9 @@ namespace smartfinger
         }
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
-            updatefinger("0");
+            // The exit that updatefinger itself asks for keeps the id it has just written.
+            if (e.CloseReason != CloseReason.ApplicationExitCall)
+                updatefinger("0");
             UFScanner Scanner;
             if (!GetGetCurrentScanner(out Scanner))
                 return;
