@@ -155,7 +155,10 @@ class Session
         var r = new BinaryReader(new MemoryStream(message), Encoding.Unicode);
         r.BaseStream.Position = headers;
         int nameLength = r.ReadUInt16();
-        string procedure = nameLength == 0xFFFF ? (r.ReadUInt16() == 10 ? "sp_executesql" : "#") : Encoding.Unicode.GetString(r.ReadBytes(nameLength * 2));
+        // A procedure is named, or numbered after the marker 0xFFFF; number 10 is sp_executesql.
+        string procedure = nameLength == 0xFFFF ? "#" + r.ReadUInt16() : Encoding.Unicode.GetString(r.ReadBytes(nameLength * 2));
+        if (procedure == "#10")
+            procedure = "sp_executesql";
         r.ReadUInt16();
         if (!procedure.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
             throw new InvalidOperationException("Could not find stored procedure '" + procedure + "'.");
