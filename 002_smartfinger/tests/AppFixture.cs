@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -80,15 +79,6 @@ namespace smartfinger.tests
         }
 
         public int FingerCount => Directory.GetFiles(ScannerFolder).Length;
-
-        public object Scalar(string sql)
-        {
-            using (var connection = new SqlConnection(ConnectionString))
-            {
-                connection.Open();
-                return new SqlCommand(sql, connection).ExecuteScalar();
-            }
-        }
 
         /// <summary>Runs the action on a thread of its own, as the program's UI thread.</summary>
         public static void OnUiThread(Action action)
