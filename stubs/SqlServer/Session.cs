@@ -30,28 +30,20 @@ class Session
         {
             for (var (type, message) = ReadMessage(); message != null; (type, message) = ReadMessage())
             {
-                var reply = new BinaryWriter(new MemoryStream(), Encoding.Unicode);
-                if (type == PreLogin) WritePreLogin(reply);
-                else if (type == Login7) WriteLogin(reply, message);
-                else if (type == Attention) WriteDone(reply, DoneToken, DoneAttention, 0, 0);
-                else if (type == SqlBatch || type == Rpc)
+                byte[] reply;
+                try
                 {
-                    try
-                    {
-                        int headers = BitConverter.ToInt32(message, 0);
-                        if (type == SqlBatch)
-                            WriteResults(reply, Encoding.Unicode.GetString(message, headers, message.Length - headers), new Dictionary<string, object>(), false);
-                        else
-                            ExecuteRpc(reply, message, headers);
-                    }
-                    catch (Exception e)
-                    {
-                        reply = new BinaryWriter(new MemoryStream(), Encoding.Unicode);
-                        WriteError(reply, e.Message);
-                        WriteDone(reply, DoneToken, DoneError, 0, 0);
-                    }
+                    reply = Build(w => Answer(w, type, message));
                 }
-                Send(((MemoryStream)reply.BaseStream).ToArray());
+                catch (Exception e) when (type == SqlBatch || type == Rpc)
+                {
+                    reply = Build(w =>
+                    {
+                        WriteError(w, e.Message);
+                        WriteDone(w, DoneToken, DoneError, 0, 0);
+                    });
+                }
+                Send(reply);
             }
         }
         catch (IOException)
@@ -61,6 +53,17 @@ class Session
         {
             client.Close();
         }
+    }
+
+    void Answer(BinaryWriter w, byte type, byte[] message)
+    {
+        if (type == PreLogin) WritePreLogin(w);
+        else if (type == Login7) WriteLogin(w, message);
+        else if (type == Attention) WriteDone(w, DoneToken, DoneAttention, 0, 0);
+        else if (type == SqlBatch)
+            WriteResults(w, Encoding.Unicode.GetString(message, Headers(message), message.Length - Headers(message)), new Dictionary<string, object>(), false);
+        else if (type == Rpc)
+            ExecuteRpc(w, message);
     }
 
     // Reads packets up to the one marked end of message; the reset flag of pooled connections
@@ -137,12 +140,13 @@ class Session
         WriteEnvChange(w, 1, BVarChar(database), BVarChar(""));
         WriteEnvChange(w, 7, new byte[] { 5 }.Concat(Collation).ToArray(), new byte[] { 0 });
 
-        var ack = new BinaryWriter(new MemoryStream(), Encoding.Unicode);
-        ack.Write((byte)1);
-        ack.Write(new byte[] { 0x74, 0x00, 0x00, 0x04 });
-        ack.Write(BVarChar("SQL Server stand-in"));
-        ack.Write(new byte[] { 11, 0, 0, 0 });
-        WriteToken(w, 0xAD, ((MemoryStream)ack.BaseStream).ToArray());
+        WriteToken(w, 0xAD, Build(ack =>
+        {
+            ack.Write((byte)1);
+            ack.Write(new byte[] { 0x74, 0x00, 0x00, 0x04 });
+            ack.Write(BVarChar("SQL Server stand-in"));
+            ack.Write(new byte[] { 11, 0, 0, 0 });
+        }));
 
         if (requestedSize >= 512)
             packetSize = requestedSize;
@@ -150,10 +154,10 @@ class Session
         WriteDone(w, DoneToken, 0, 0, 0);
     }
 
-    void ExecuteRpc(BinaryWriter w, byte[] message, int headers)
+    void ExecuteRpc(BinaryWriter w, byte[] message)
     {
         var r = new BinaryReader(new MemoryStream(message), Encoding.Unicode);
-        r.BaseStream.Position = headers;
+        r.BaseStream.Position = Headers(message);
         int nameLength = r.ReadUInt16();
         // A procedure is named, or numbered after the marker 0xFFFF; number 10 is sp_executesql.
         string procedure = nameLength == 0xFFFF ? "#" + r.ReadUInt16() : Encoding.Unicode.GetString(r.ReadBytes(nameLength * 2));
@@ -316,16 +320,17 @@ class Session
 
     static void WriteError(BinaryWriter w, string text)
     {
-        var error = new BinaryWriter(new MemoryStream(), Encoding.Unicode);
-        error.Write(50000);
-        error.Write((byte)1);
-        error.Write((byte)16);
-        error.Write((ushort)text.Length);
-        error.Write(Encoding.Unicode.GetBytes(text));
-        error.Write(BVarChar("SqlServer"));
-        error.Write(BVarChar(""));
-        error.Write(1);
-        WriteToken(w, 0xAA, ((MemoryStream)error.BaseStream).ToArray());
+        WriteToken(w, 0xAA, Build(error =>
+        {
+            error.Write(50000);
+            error.Write((byte)1);
+            error.Write((byte)16);
+            error.Write((ushort)text.Length);
+            error.Write(Encoding.Unicode.GetBytes(text));
+            error.Write(BVarChar("SqlServer"));
+            error.Write(BVarChar(""));
+            error.Write(1);
+        }));
     }
 
     static void WriteEnvChange(BinaryWriter w, byte type, byte[] newValue, byte[] oldValue)
@@ -345,6 +350,17 @@ class Session
         w.Write((byte)(value >> 8));
         w.Write((byte)value);
     }
+
+    // The bytes that write puts out, for a reply or the body of a token.
+    static byte[] Build(Action<BinaryWriter> write)
+    {
+        var stream = new MemoryStream();
+        write(new BinaryWriter(stream, Encoding.Unicode));
+        return stream.ToArray();
+    }
+
+    // A SQL batch or RPC request starts with ALL_HEADERS, whose first four bytes give its length.
+    static int Headers(byte[] message) => BitConverter.ToInt32(message, 0);
 
     static byte[] BVarChar(string text) => new[] { (byte)text.Length }.Concat(Encoding.Unicode.GetBytes(text)).ToArray();
 }

@@ -60,9 +60,9 @@ namespace Suprema
                 return UFS_STATUS.ERROR;
             for (int cell = 0; cell < TemplateCells; cell++)
             {
-                int x = (cell % GridColumns) * image.Width / GridColumns, y = (cell / GridColumns) * image.Height / GridRows;
-                int right = Math.Max(x + 1, (cell % GridColumns + 1) * image.Width / GridColumns);
-                int bottom = Math.Max(y + 1, (cell / GridColumns + 1) * image.Height / GridRows);
+                int column = cell % GridColumns, row = cell / GridColumns;
+                int x = column * image.Width / GridColumns, right = Math.Max(x + 1, (column + 1) * image.Width / GridColumns);
+                int y = row * image.Height / GridRows, bottom = Math.Max(y + 1, (row + 1) * image.Height / GridRows);
                 long sum = 0;
                 for (int py = y; py < bottom; py++)
                     for (int px = x; px < right; px++)
