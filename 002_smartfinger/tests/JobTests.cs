@@ -104,16 +104,20 @@ namespace smartfinger.tests
         });
 
         [Fact]
-        public void Scan_GoodPrint_ShowsQualityAndReportsSuccess() => OnUiThread(() =>
+        public void Scan_GoodPrint_ShowsQualityReportsSuccessAndStops() => OnUiThread(() =>
         {
             using (var form = OpenEnrolment())
             {
+                app.PlaceFinger(15);
                 Enroll(form, "1", 11);
                 int quality = Find<ProgressBar>(form, "progressBar1").Value;
                 Assert.InRange(quality, 40, 100);
                 Assert.Equal(quality + "%", Find<Label>(form, "label2").Text);
                 Assert.Contains("Enrollment success [Q:" + quality + "]", Messages(form));
-                Assert.Equal(0, app.FingerCount);
+                // The scan stops at the first good print: the second finger is not captured.
+                Assert.Equal(1, app.FingerCount);
+                foreach (string finger in Directory.GetFiles(app.ScannerFolder))
+                    File.Delete(finger);
             }
         });
 

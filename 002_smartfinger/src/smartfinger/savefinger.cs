@@ -260,8 +260,8 @@ namespace smartfinger
             
             Cursor.Current = Cursors.WaitCursor;
 
-            // The loop is left only when CaptureSingleImage fails. Every successful pass captures,
-            // extracts, draws and reports, and each good scan replaces the values kept for saving.
+            // The loop is left when CaptureSingleImage fails or a scan is good enough to keep. Every
+            // other pass captures, extracts, draws and reports, and the finger is placed again.
             while (true)
             {
                 UFS_STATUS eStatus = Scanner.CaptureSingleImage();
@@ -304,6 +304,7 @@ namespace smartfinger
                         template_save = template;
                         templateSize_save = iTemplateSize;
                         tbxMessage.AppendText("Enrollment success [Q:" + quality + "]\r\n");
+                        return;
                     }
                 }
                 else
