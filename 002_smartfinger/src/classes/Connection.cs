@@ -101,7 +101,15 @@ namespace classes
             Connecttodb();
 
             SqlCommand comsql = new SqlCommand(comand, con);
-             comsql.ExecuteNonQuery();
+            try
+            {
+                comsql.ExecuteNonQuery();
+            }
+            finally
+            {
+                comsql.Dispose();
+                con.Close();
+            }
         }
 
 
