@@ -119,9 +119,15 @@ namespace classes
             SqlDataAdapter adapt;
             DataSet ds = new DataSet();
             adapt = new SqlDataAdapter(comand, con);
-            adapt.Fill(ds);
-            con.Close();
-            adapt.Dispose();
+            try
+            {
+                adapt.Fill(ds);
+            }
+            finally
+            {
+                con.Close();
+                adapt.Dispose();
+            }
             ds.Dispose();
             return ds;
         }
@@ -134,9 +140,15 @@ namespace classes
             SqlDataAdapter adapt;
             DataSet ds = new DataSet();
             adapt = new SqlDataAdapter(comsql);
-            adapt.Fill(ds);
-            con.Close();
-            adapt.Dispose();
+            try
+            {
+                adapt.Fill(ds);
+            }
+            finally
+            {
+                con.Close();
+                adapt.Dispose();
+            }
             ds.Dispose();
             return ds;
         }
@@ -151,9 +163,15 @@ namespace classes
             SqlDataAdapter adapt;
             DataSet ds = new DataSet();
             adapt = new SqlDataAdapter(comsql);
-            adapt.Fill(ds);
-            con.Close();
-            adapt.Dispose();
+            try
+            {
+                adapt.Fill(ds);
+            }
+            finally
+            {
+                con.Close();
+                adapt.Dispose();
+            }
             ds.Dispose();
             return ds;
         }
@@ -169,9 +187,15 @@ namespace classes
             SqlDataAdapter adapt;
             DataSet ds = new DataSet();
             adapt = new SqlDataAdapter(comsql);
-            adapt.Fill(ds);
-            con.Close();
-            adapt.Dispose();
+            try
+            {
+                adapt.Fill(ds);
+            }
+            finally
+            {
+                con.Close();
+                adapt.Dispose();
+            }
             ds.Dispose();
             return ds;
         }
@@ -188,9 +212,15 @@ namespace classes
             SqlDataAdapter adapt;
             DataSet ds = new DataSet();
             adapt = new SqlDataAdapter(comsql);
-            adapt.Fill(ds);
-            con.Close();
-            adapt.Dispose();
+            try
+            {
+                adapt.Fill(ds);
+            }
+            finally
+            {
+                con.Close();
+                adapt.Dispose();
+            }
             ds.Dispose();
             return ds;
         }
@@ -210,9 +240,15 @@ namespace classes
             SqlDataAdapter adapt;
             DataSet ds = new DataSet();
             adapt = new SqlDataAdapter(comsql);
-            adapt.Fill(ds);
-            con.Close();
-            adapt.Dispose();
+            try
+            {
+                adapt.Fill(ds);
+            }
+            finally
+            {
+                con.Close();
+                adapt.Dispose();
+            }
             ds.Dispose();
             return ds;
         }
@@ -231,9 +267,15 @@ namespace classes
             SqlDataAdapter adapt;
             DataSet ds = new DataSet();
             adapt = new SqlDataAdapter(comsql);
-            adapt.Fill(ds);
-            con.Close();
-            adapt.Dispose();
+            try
+            {
+                adapt.Fill(ds);
+            }
+            finally
+            {
+                con.Close();
+                adapt.Dispose();
+            }
             ds.Dispose();
             return ds;
         }
