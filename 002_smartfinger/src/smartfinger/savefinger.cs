@@ -419,10 +419,14 @@ namespace smartfinger
 
                     try
                     {
-                        DeleteTemplateFromDatabase(long.Parse(tfinger.Text));
-                        UpdateFingerDataList();
+                        if (DeleteTemplateFromDatabase(long.Parse(tfinger.Text)))
+                        {
+                            UpdateFingerDataList();
 
-                        tbxMessage.AppendText("Deleted Success UserID: " + (tfinger.Text) + "\r\n");
+                            tbxMessage.AppendText("Deleted Success UserID: " + (tfinger.Text) + "\r\n");
+                        }
+                        else
+                            tbxMessage.AppendText("Deleted Failed UserID: " + (tfinger.Text) + "\r\n");
                     }
                     catch
                     {
