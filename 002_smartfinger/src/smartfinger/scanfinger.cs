@@ -73,8 +73,7 @@ namespace smartfinger
             connect();
 
              // Matching runs inside Load, before the form is shown, so the capture blocks the UI
-             // thread. If capture or extraction fails, nothing is written and the form stays open
-             // until it is closed.
+             // thread. If capture or extraction fails, "error" is written and the program exits.
              matching();
         }
         private void connect()
@@ -187,6 +186,7 @@ namespace smartfinger
             if (Status != UFS_STATUS.OK)
             {
                 UFScanner.GetErrorString(Status, out m_strError);
+                updatefinger("error");
                 return;
             }
 
@@ -204,6 +204,7 @@ namespace smartfinger
             else
             {
                 UFScanner.GetErrorString(Status, out m_strError);
+                updatefinger("error");
                 return;
             }
 
