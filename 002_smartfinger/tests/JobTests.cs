@@ -114,7 +114,7 @@ namespace smartfinger.tests
                 Assert.InRange(quality, 40, 100);
                 Assert.Equal(quality + "%", Find<Label>(form, "label2").Text);
                 Assert.Contains("Enrollment success [Q:" + quality + "]", Messages(form));
-                // The scan stops at the first good print: the second finger is not captured.
+                // The scan stops at the first good print: the other finger stays on the scanner.
                 Assert.Equal(1, app.FingerCount);
                 foreach (string finger in Directory.GetFiles(app.ScannerFolder))
                     File.Delete(finger);
