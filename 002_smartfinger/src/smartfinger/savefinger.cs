@@ -29,7 +29,7 @@ namespace smartfinger
             InitializeComponent();
         }
         
-        private  bool GetGetCurrentScanner(out UFScanner Scanner)
+        private  bool GetCurrentScanner(out UFScanner Scanner)
         {
             // Only the first scanner in the manager's list is ever used.
             Scanner = m_ScannerManager.Scanners[0];
@@ -65,7 +65,7 @@ namespace smartfinger
         private void GetCurrentScannerSettings()
         {
             UFScanner Scanner;
-            if (!GetGetCurrentScanner(out Scanner))
+            if (!GetCurrentScanner(out Scanner))
             {
                 return;
             }
@@ -153,7 +153,7 @@ namespace smartfinger
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
             UFScanner Scanner;
-            if (!GetGetCurrentScanner(out Scanner))
+            if (!GetCurrentScanner(out Scanner))
             {
                 return;
             }
@@ -236,7 +236,7 @@ namespace smartfinger
         private void Enroll_Click(object sender, EventArgs e)
         {
             UFScanner Scanner;
-            if (!GetGetCurrentScanner(out Scanner))
+            if (!GetCurrentScanner(out Scanner))
             {
                 return;
             }

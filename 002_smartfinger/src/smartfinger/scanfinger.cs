@@ -32,7 +32,7 @@ namespace smartfinger
         /// <summary>
         /// Only the first scanner in the manager's list is ever used.
         /// </summary>
-        private bool GetGetCurrentScanner(out UFScanner Scanner)
+        private bool GetCurrentScanner(out UFScanner Scanner)
         {
             Scanner = m_ScannerManager.Scanners[0] as UFScanner;
             if (Scanner != null)
@@ -45,7 +45,7 @@ namespace smartfinger
         {
             UFScanner Scanner;
 
-            if (!GetGetCurrentScanner(out Scanner))
+            if (!GetCurrentScanner(out Scanner))
             {
                 return;
             }
@@ -104,7 +104,7 @@ namespace smartfinger
             if (e.CloseReason != CloseReason.ApplicationExitCall)
                 updatefinger("0");
             UFScanner Scanner;
-            if (!GetGetCurrentScanner(out Scanner))
+            if (!GetCurrentScanner(out Scanner))
                 return;
 
             UFS_STATUS Status = Scanner.RemoveScannerCallback();
@@ -178,7 +178,7 @@ namespace smartfinger
         {
             Cursor.Current = Cursors.WaitCursor;
             UFScanner Scanner;
-            if (!GetGetCurrentScanner(out Scanner))
+            if (!GetCurrentScanner(out Scanner))
                 return;
 
             Scanner.ClearCaptureImageBuffer();
