@@ -34,7 +34,7 @@ namespace smartfinger
         /// </summary>
         private bool GetCurrentScanner(out UFScanner Scanner)
         {
-            Scanner = m_ScannerManager.Scanners[0] as UFScanner;
+            Scanner = m_ScannerManager.Scanners[0];
             if (Scanner != null)
                 return true;
 
@@ -134,7 +134,7 @@ namespace smartfinger
         }
         private void UpdateScannerList()
         {
-            UFScanner Scanner = m_ScannerManager.Scanners[0] as UFScanner;
+            UFScanner Scanner = m_ScannerManager.Scanners[0];
             if (Scanner != null)
             {
                 UFS_SCANNER_TYPE ScannerType = Scanner.ScannerType;
@@ -191,11 +191,11 @@ namespace smartfinger
             }
 
             Scanner.nTemplateType = UFM_TEMPLATE_TYPE.SUPREMA;
-            byte[] tempFP = new byte[smartfinger.scanfinger.MAX_TEMPLATE_SIZE];
+            byte[] tempFP = new byte[MAX_TEMPLATE_SIZE];
             int ret_quality, tempsize;
             // ExtractEx fills at most MAX_TEMPLATE_SIZE bytes of tempFP. Only the first tempsize
             // bytes are passed on for matching.
-            Status = Scanner.ExtractEx(smartfinger.scanfinger.MAX_TEMPLATE_SIZE, tempFP, out tempsize, out ret_quality);
+            Status = Scanner.ExtractEx(MAX_TEMPLATE_SIZE, tempFP, out tempsize, out ret_quality);
 
             if (Status == UFS_STATUS.OK)
             {
