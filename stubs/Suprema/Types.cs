@@ -6,8 +6,6 @@ namespace Suprema
 
     public enum UFM_STATUS { OK = 0, ERROR = -1 }
 
-    public enum UFS_SCANNER_TYPE { VIRTUAL = 0 }
-
     public enum UFS_TEMPLATE_TYPE { SUPREMA = 2001 }
 
     // Constants rather than an enum, so the callers can assign them to the int nTemplateType.

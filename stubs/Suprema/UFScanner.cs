@@ -19,12 +19,7 @@ namespace Suprema
         internal UFScanner(string folder)
         {
             this.folder = folder;
-            ID = "VIRTUAL:" + folder;
         }
-
-        public UFS_SCANNER_TYPE ScannerType => UFS_SCANNER_TYPE.VIRTUAL;
-
-        public string ID { get; }
 
         public int nTemplateType { get; set; } = UFM_TEMPLATE_TYPE.SUPREMA;
 

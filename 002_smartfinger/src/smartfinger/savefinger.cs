@@ -195,8 +195,6 @@ namespace smartfinger
 
             if (Scanner != null)
             {
-                UFS_SCANNER_TYPE type = Scanner.ScannerType;
-                string Id = Scanner.ID;
                 GetCurrentScannerSettings();
  
             }

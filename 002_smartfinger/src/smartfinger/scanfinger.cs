@@ -80,8 +80,7 @@ namespace smartfinger
         {
             Cursor.Current = Cursors.WaitCursor;
              
-            UFS_STATUS Status;
-            Status = m_ScannerManager.Init();
+            UFS_STATUS Status = m_ScannerManager.Init();
             if (Status != UFS_STATUS.OK)
             {
                 UFScanner.GetErrorString(Status, out m_strError);
@@ -92,7 +91,6 @@ namespace smartfinger
             // The handler is attached only after Init succeeds. It is detached in btnUninit_Click
             // only when Uninit succeeds.
             m_ScannerManager.ScannerEvent += new UFS_SCANNER_PROC(ScannerEvent);
-            int connectednum = m_ScannerManager.Scanners.Count;
             UpdateScannerList();
 
 
@@ -137,9 +135,6 @@ namespace smartfinger
             UFScanner Scanner = m_ScannerManager.Scanners[0];
             if (Scanner != null)
             {
-                UFS_SCANNER_TYPE ScannerType = Scanner.ScannerType;
-                string ID = Scanner.ID;
-
                 GetCurrentScannerSettings();
             }
         }
