@@ -33,7 +33,7 @@ namespace smartfinger
         {
             // Only the first scanner in the manager's list is ever used.
             Scanner = m_ScannerManager.Scanners[0];
-            if ((Scanner) == null)
+            if (Scanner == null)
             {
                 tbxMessage.AppendText("Selected Scanner is not connected\r\n");
                 return false;
@@ -406,8 +406,7 @@ namespace smartfinger
             // user has any.
             if (gridViewFingerprint.Rows.Count != 0)
             {
-                DialogResult result = DialogResult.None;
-                result = MessageBox.Show(" تمام اثرانگشت های کاربر انتخاب شده حذف می گردد،مطمئن هستید؟", "!اخطار", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                DialogResult result = MessageBox.Show(" تمام اثرانگشت های کاربر انتخاب شده حذف می گردد،مطمئن هستید؟", "!اخطار", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
                 //If no selected exit the method
                 if (result == DialogResult.No) { return; }
