@@ -19,8 +19,8 @@ namespace classes
         {
             bool Done = true;
             string txtServername = "";
+            string txtDatabasename = "";
             string txtInstancename = "";
-            string txtserver_name = "";
             int sconst=0;
                 try
                 {
@@ -35,8 +35,8 @@ namespace classes
 
                     // بازخوانی کردن و خواندن متن داخل فایل  
                     txtServername = System.IO.File.ReadAllText(Server_File_Path);
-                    txtserver_name = System.IO.File.ReadAllText(servername_File_Path);
-                    txtInstancename = System.IO.File.ReadAllText(smarthall_File_Path);
+                    txtInstancename = System.IO.File.ReadAllText(servername_File_Path);
+                    txtDatabasename = System.IO.File.ReadAllText(smarthall_File_Path);
                     sconst = int.Parse(System.IO.File.ReadAllText(sconst_File_Path));
                 }
                 catch(Exception e)
@@ -48,23 +48,23 @@ namespace classes
 
                 if (txtServername != "")
                 {
-                    string a = String.Format("Data Source=.\\{1};Initial Catalog=Talar{0};Persist Security Info=False;User ID=sa;password=DB_PASSWORD_PLACEHOLDER", txtInstancename, txtserver_name);
-                    string b = String.Format("Data Source={1}\\{2},1433;Network Library=DBMSSOCN;Initial Catalog=Talar{0};user Id=sa;password=DB_PASSWORD_PLACEHOLDER", txtInstancename, txtServername, txtserver_name);
-                    string c = String.Format("Data Source={1}\\{2};Initial Catalog=Talar{0};Integrated Security=False;user Id=sa;password=DB_PASSWORD_PLACEHOLDER", txtInstancename, txtServername, txtserver_name);
+                    string localConnectionString = String.Format("Data Source=.\\{1};Initial Catalog=Talar{0};Persist Security Info=False;User ID=sa;password=DB_PASSWORD_PLACEHOLDER", txtDatabasename, txtInstancename);
+                    string tcpConnectionString = String.Format("Data Source={1}\\{2},1433;Network Library=DBMSSOCN;Initial Catalog=Talar{0};user Id=sa;password=DB_PASSWORD_PLACEHOLDER", txtDatabasename, txtServername, txtInstancename);
+                    string serverConnectionString = String.Format("Data Source={1}\\{2};Initial Catalog=Talar{0};Integrated Security=False;user Id=sa;password=DB_PASSWORD_PLACEHOLDER", txtDatabasename, txtServername, txtInstancename);
                     
                     if (sconst == 0)
                     {
-                        txtConnectionString = a;
+                        txtConnectionString = localConnectionString;
                     }
 
                     if (sconst == 1)
                     {
-                        txtConnectionString = b;
+                        txtConnectionString = tcpConnectionString;
                     }
 
                     if (sconst == 2)
                     {
-                        txtConnectionString = c;
+                        txtConnectionString = serverConnectionString;
                     }
 
 
